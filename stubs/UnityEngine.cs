@@ -25,7 +25,7 @@ namespace UnityEngine {
 		public Transform transform = new ();
 		public List<Component> components = new ();
 		public T GetComponent<T> () => components.OfType<T> ().FirstOrDefault ();
-		public T AddComponent<T> () where T : Component, new() {
+		public T AddComponent<T> () where T : Component, new () {
 			var component = new T { gameObject = this };
 			components.Add (component);
 			return component;
