@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using System.Runtime.InteropServices;
 using UnityEngine.Networking;
 
 
@@ -120,7 +119,6 @@ public class movePlayer : NetworkBehaviour {
 		get{
 			return health;
 		}
-		[param: In]
 		set{
 			ref float ptr = ref health;
 			uint dirtyBit = 1u;
