@@ -120,14 +120,13 @@ public class movePlayer : NetworkBehaviour {
 			return health;
 		}
 		set{
-			ref float ptr = ref health;
 			uint dirtyBit = 1u;
 			if(NetworkServer.localClientActive && !base.syncVarHookGuard){
 				base.syncVarHookGuard = true;
 				life (value);
 				base.syncVarHookGuard = false;
 			}
-			base.SetSyncVar<float> (value, ref ptr, dirtyBit);
+			base.SetSyncVar<float> (value, ref health, dirtyBit);
 		}
 	}
 
