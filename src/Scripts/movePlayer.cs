@@ -168,18 +168,18 @@ public class movePlayer : NetworkBehaviour {
 			writer.Write (health);
 			return true;
 		}
-		bool flag = false;
+		bool changed = false;
 		if((base.syncVarDirtyBits & 1u) != 0u){
-			if(!flag){
+			if(!changed){
 				writer.WritePackedUInt32 (base.syncVarDirtyBits);
-				flag = true;
+				changed = true;
 			}
 			writer.Write (health);
 		}
-		if(!flag){
+		if(!changed){
 			writer.WritePackedUInt32 (base.syncVarDirtyBits);
 		}
-		return flag;
+		return changed;
 	}
 
 	public override void OnDeserialize (NetworkReader reader, bool initialState)
@@ -188,8 +188,8 @@ public class movePlayer : NetworkBehaviour {
 			health = reader.ReadSingle ();
 			return;
 		}
-		int num = (int)reader.ReadPackedUInt32 ();
-		if((num & 1) != 0){
+		uint dirtyBits = reader.ReadPackedUInt32 ();
+		if((dirtyBits & 1) != 0){
 			life (reader.ReadSingle ());
 		}
 	}
